@@ -17,9 +17,9 @@ namespace ConsoleApplication1
         {
             try
             {
-                // Ctrl+T on the page body opens a new tab. The newest handle is taken to be last
-                // in WindowHandles, so the driver switches to it before navigating.
-                driver.FindElement(By.CssSelector("body")).SendKeys(Keys.Control + "T");
+                // window.open() with no arguments opens a new tab. The newest handle is taken to be
+                // last in WindowHandles, so the driver switches to it before navigating.
+                ((IJavaScriptExecutor)driver).ExecuteScript("window.open();");
                 string con = driver.WindowHandles[driver.WindowHandles.Count - 1].ToString();
                 _ = driver.SwitchTo().Window(con);
                 driver.Navigate().GoToUrl(webPagePath);
