@@ -37,7 +37,14 @@ namespace ConsoleApplication1
                 // Each window gets a new driver that replaces the previous one, and earlier
                 // windows stay open.
                 driver = new FirefoxDriver(opt);
-                driver.Navigate().GoToUrl(webPagePath);
+                try
+                {
+                    driver.Navigate().GoToUrl(webPagePath);
+                }
+                catch (Exception)
+                {
+                    Console.WriteLine(" Page does not exists or can not be open.");
+                }
                 // i starts at 1 because the window already shows the page as its first tab, so 3
                 // tabs means 2 extra tabs.
                 for (int i = 1; i < sessions; i++)

@@ -24,7 +24,7 @@ namespace ConsoleApplication1
             {
                 string exit = "";
                 Console.Write("Enter web page path:  ");
-                webPagePath = Console.ReadLine().ToString();
+                webPagePath = Console.ReadLine()?.ToString();
                 while (!exit.Equals("Y"))
                 {
                     try
@@ -36,6 +36,10 @@ namespace ConsoleApplication1
                         Console.Write("Enter number of tabs:  ");
                         sessions = Int16.Parse(Console.ReadLine());
                     }
+                    catch (ArgumentNullException)
+                    {
+                        break;
+                    }
                     catch (Exception)
                     {
                         Console.WriteLine("Enter correct data");
@@ -46,7 +50,7 @@ namespace ConsoleApplication1
                     Console.Write("Exit ? Y/N:  ");
                     // Any answer other than y or Y asks for new counts, reusing the same page
                     // path.
-                    exit =Console.ReadLine().ToString().ToUpper();
+                    exit =Console.ReadLine()?.ToString().ToUpper() ?? "Y";
                 }
 
             }

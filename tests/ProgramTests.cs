@@ -81,6 +81,7 @@ namespace ConsoleApplication1.Tests
         [Fact]
         public void AskingModeAsksAgainOnBadCountsThenOpensEachBrowserWithItsTabs()
         {
+            Assert.Contains("can not be open", Run("\n1\n1\nY\n"));
             string output = Run(page + "\nmany\n2\n2\nY\n");
 
             Assert.Contains("Enter correct data", output);
