@@ -20,8 +20,7 @@ namespace ConsoleApplication1
                 // window.open() with no arguments opens a new tab. The newest handle is taken to be
                 // last in WindowHandles, so the driver switches to it before navigating.
                 ((IJavaScriptExecutor)driver).ExecuteScript("window.open();");
-                string con = driver.WindowHandles[driver.WindowHandles.Count - 1].ToString();
-                _ = driver.SwitchTo().Window(con);
+                driver.SwitchTo().Window(driver.WindowHandles[driver.WindowHandles.Count - 1]);
                 driver.Navigate().GoToUrl(webPagePath);
             }
             catch (Exception)

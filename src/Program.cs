@@ -24,7 +24,7 @@ namespace ConsoleApplication1
             {
                 string exit = "";
                 Console.Write("Enter web page path:  ");
-                webPagePath = Console.ReadLine()?.ToString();
+                webPagePath = Console.ReadLine();
                 while (!exit.Equals("Y"))
                 {
                     try
@@ -50,7 +50,7 @@ namespace ConsoleApplication1
                     Console.Write("Exit ? Y/N:  ");
                     // Any answer other than y or Y asks for new counts, reusing the same page
                     // path.
-                    exit =Console.ReadLine()?.ToString().ToUpper() ?? "Y";
+                    exit = Console.ReadLine()?.ToUpper() ?? "Y";
                 }
 
             }
@@ -61,7 +61,7 @@ namespace ConsoleApplication1
                 ShowWindow(handle, SW_HIDE);
                 try
                 {
-                    webPagePath = args[0].ToString();
+                    webPagePath = args[0];
                     browsers = Int16.Parse(args[1]);
                     sessions = Int16.Parse(args[2]);
 
