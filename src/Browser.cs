@@ -29,7 +29,7 @@ namespace ConsoleApplication1
             }
         }
 
-        public static void Load(string webPagePath = "", int browsers = 0, int sessions = 0)
+        public static void Load(string webPagePath = "", int browsers = 0, int tabs = 0)
         {
             for (int j = 0; j < browsers; j++)
             {
@@ -46,7 +46,7 @@ namespace ConsoleApplication1
                 }
                 // i starts at 1 because the window already shows the page as its first tab, so 3
                 // tabs means 2 extra tabs.
-                for (int i = 1; i < sessions; i++)
+                for (int i = 1; i < tabs; i++)
                 {
 
                     Open(webPagePath);

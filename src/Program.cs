@@ -19,7 +19,7 @@ namespace ConsoleApplication1
 
         static void Main(string[] args)
         {
-            int sessions = 1, browsers = 1;
+            int tabs = 1, browsers = 1;
             if (args.Length == 0)
             {
                 string exit = "";
@@ -34,7 +34,7 @@ namespace ConsoleApplication1
                         // and the loop then asks again. Zero or negative counts open nothing.
                         browsers = Int16.Parse(Console.ReadLine());
                         Console.Write("Enter number of tabs:  ");
-                        sessions = Int16.Parse(Console.ReadLine());
+                        tabs = Int16.Parse(Console.ReadLine());
                     }
                     catch (ArgumentNullException)
                     {
@@ -45,7 +45,7 @@ namespace ConsoleApplication1
                         Console.WriteLine("Enter correct data");
                         continue;
                     }
-                    Browser.Load(webPagePath, browsers, sessions);
+                    Browser.Load(webPagePath, browsers, tabs);
                     Console.WriteLine("Done!");
                     Console.Write("Exit ? Y/N:  ");
                     // Any answer other than y or Y asks for new counts, reusing the same page
@@ -63,7 +63,7 @@ namespace ConsoleApplication1
                 {
                     webPagePath = args[0];
                     browsers = Int16.Parse(args[1]);
-                    sessions = Int16.Parse(args[2]);
+                    tabs = Int16.Parse(args[2]);
 
                 }
                 catch ( Exception exception)
@@ -74,7 +74,7 @@ namespace ConsoleApplication1
                 {
                     // This runs whether or not parsing succeeded. Values not yet parsed keep 1
                     // browser and 1 tab, and the path stays empty.
-                    Browser.Load(webPagePath, browsers, sessions);
+                    Browser.Load(webPagePath, browsers, tabs);
                 }
             }
             // This matches geckodriver by name on the whole machine, including instances this
